@@ -1,0 +1,87 @@
+// SDK 대역: Firebase Storage. 버킷은 로컬 폴더 (persistentDataPath/FirebaseStorage), 파일은 실제로 복사된다.
+using System;
+using System.IO;
+using System.Threading.Tasks;
+
+namespace Firebase.Storage
+{
+    public class FirebaseStorage
+    {
+        public static FirebaseStorage DefaultInstance { get; } = new FirebaseStorage();
+
+        public StorageReference RootReference
+        {
+            get { return new StorageReference(""); }
+        }
+
+        // 버킷 폴더는 호출할 때마다 persistentDataPath에서 구한다 (호스트가 바꿀 수 있다)
+        internal static string BucketFolder
+        {
+            get { return Path.Combine(UnityEngine.Application.persistentDataPath, "FirebaseStorage"); }
+        }
+    }
+
+    public class StorageMetadata
+    {
+        public string Name { get; internal set; }
+    }
+
+    public class StorageReference
+    {
+        public string Path { get; }
+        public string Name
+        {
+            get { return Path.Substring(Path.LastIndexOf('/') + 1); }
+        }
+
+        internal StorageReference(string path)
+        {
+            Path = path;
+        }
+
+        public StorageReference Child(string pathString)
+        {
+            return new StorageReference((Path + "/" + pathString).Trim('/'));
+        }
+
+        string BucketFile
+        {
+            get { return System.IO.Path.Combine(FirebaseStorage.BucketFolder, Path); }
+        }
+
+        static string LocalPath(string url)
+        {
+            return url.StartsWith("file://") ? url.Substring("file://".Length) : url;
+        }
+
+        public Task<StorageMetadata> PutFileAsync(string filePath)
+        {
+            try
+            {
+                string target = BucketFile;
+                Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
+                File.Copy(LocalPath(filePath), target, true);
+                return Task.FromResult(new StorageMetadata { Name = Name });
+            }
+            catch (Exception e)
+            {
+                return Task.FromException<StorageMetadata>(e);
+            }
+        }
+
+        public Task GetFileAsync(string destinationFilePath)
+        {
+            try
+            {
+                string target = System.IO.Path.GetFullPath(LocalPath(destinationFilePath));
+                Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
+                File.Copy(BucketFile, target, true);
+                return Task.CompletedTask;
+            }
+            catch (Exception e)
+            {
+                return Task.FromException(e);
+            }
+        }
+    }
+}
