@@ -122,7 +122,7 @@ public class Drag : MonoBehaviour
         string res = originalMat.name;
         res = res.Replace(" (Instance)", "");
         res = res.Replace("(Clone)", "");
-        res = res.Substring(2);
+        res = res.Substring(res.IndexOf('.') + 1);
         colorSelect_script.ColorStaters(res);
 
         for (int i = 0; i < meshRenderers.Length; i++)
