@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using deform;
-using IOcontrol;
+using static deform;
+using static IOcontrol;
 using Slider = UnityEngine.UI.Slider;
 
 public class ImageListBtn : MonoBehaviour

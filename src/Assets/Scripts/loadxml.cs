@@ -462,7 +462,7 @@ public class loadxml : MonoBehaviour
         IOcontrol.IO.myVisit.wx = wx;
         IOcontrol.IO.myVisit.wz = wz;
         folderObjectWZ = GameObject.Find(blocks_parent.name);
-        xmlLoadCtrl(0, 0, WorldDataManager.instance.datas[1, 1].item_url, folderObjectWZ);
+        StartCoroutine(xmlLoadCtrl(0, 0, WorldDataManager.instance.datas[1, 1].item_url, folderObjectWZ));
 
 
         IOcontrol.IO.movehome();

@@ -110,7 +110,6 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
         itemList.Add(items2);
         itemList.Add(items3);
         itemList.Add(items4);
-        PixelSetting();
         PanelSetting();
         position_x = focus_x;
         position_z = focus_z;
@@ -120,6 +119,7 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
         center_x = (_x - ((_x / 199) * 199) < ((_x / 199 + 1) * 199) - _x ? position_x / 199 : position_x > 0 ? position_x / 199 + 1 : position_x / 199 - 1) * 199;
         center_z = (_z - ((_z / 199) * 199) < ((_z / 199 + 1) * 199) - _z ? position_z / 199 : position_z > 0 ? position_z / 199 + 1 : position_z / 199 - 1) * 199;
         CoordinateSetting();
+        PixelSetting();
         if (position_x - center_x >= 0 && position_z - center_z >= 0)
         {
             position_quadrant = 0;
