@@ -105,16 +105,16 @@ public class Save : MonoBehaviour
     {
 
         captureCamera.transform.localPosition = new Vector3(mainCamera.transform.localPosition.x, mainCamera.transform.localPosition.y, mainCamera.transform.localPosition.z);
-        captureCamera.transform.localRotation = Quaternion.Euler(mainCamera.transform.localRotation.x, mainCamera.transform.localRotation.y, mainCamera.transform.localRotation.z);
+        captureCamera.transform.localRotation = mainCamera.transform.localRotation;
 
         captureCamera.transform.GetChild(0).localPosition = new Vector3(mainCamera.transform.GetChild(0).localPosition.x, mainCamera.transform.GetChild(0).localPosition.y, mainCamera.transform.GetChild(0).localPosition.z);
-        captureCamera.transform.GetChild(0).localRotation = Quaternion.Euler(mainCamera.transform.GetChild(0).localRotation.x, mainCamera.transform.GetChild(0).localRotation.y, mainCamera.transform.GetChild(0).localRotation.z);
+        captureCamera.transform.GetChild(0).localRotation = mainCamera.transform.GetChild(0).localRotation;
 
         captureCamera.transform.GetChild(0).GetChild(0).localPosition = new Vector3(mainCamera.transform.GetChild(0).GetChild(0).localPosition.x, mainCamera.transform.GetChild(0).GetChild(0).localPosition.y, mainCamera.transform.GetChild(0).GetChild(0).localPosition.z);
-        captureCamera.transform.GetChild(0).GetChild(0).localRotation = Quaternion.Euler(mainCamera.transform.GetChild(0).GetChild(0).localRotation.x, mainCamera.transform.GetChild(0).GetChild(0).localRotation.y, mainCamera.transform.GetChild(0).GetChild(0).localRotation.z);
+        captureCamera.transform.GetChild(0).GetChild(0).localRotation = mainCamera.transform.GetChild(0).GetChild(0).localRotation;
 
         captureCamera.transform.GetChild(0).GetChild(0).GetChild(0).localPosition = new Vector3(mainCamera.transform.GetChild(0).GetChild(0).GetChild(0).localPosition.x, mainCamera.transform.GetChild(0).GetChild(0).GetChild(0).localPosition.y, mainCamera.transform.GetChild(0).GetChild(0).GetChild(0).localPosition.z);
-        captureCamera.transform.GetChild(0).GetChild(0).GetChild(0).localRotation = Quaternion.Euler(mainCamera.transform.GetChild(0).GetChild(0).GetChild(0).localRotation.x, mainCamera.transform.GetChild(0).GetChild(0).GetChild(0).localRotation.y, mainCamera.transform.GetChild(0).GetChild(0).GetChild(0).localRotation.z);
+        captureCamera.transform.GetChild(0).GetChild(0).GetChild(0).localRotation = mainCamera.transform.GetChild(0).GetChild(0).GetChild(0).localRotation;
 
         cameraConfirmBTN.SetActive(false);
 

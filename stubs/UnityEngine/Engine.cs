@@ -58,6 +58,8 @@ namespace UnityEngine
 
         // a coroutine waits on a web request that has not finished
         public static bool Busy => coroutines.Any(c => !c.done && c.wait is AsyncOperation op && !op.isDone);
+        // a coroutine waits on an AsyncOperation, answered or not (its answer not yet taken)
+        public static bool Pending => coroutines.Any(c => !c.done && c.wait is AsyncOperation);
 
         public static void Reset()
         {
