@@ -1,4 +1,4 @@
-// SDK 대역: Firebase Storage. 버킷은 로컬 폴더 (persistentDataPath/FirebaseStorage), 파일은 실제로 복사된다.
+// Stands in for the Firebase Storage SDK: the bucket is a local folder (persistentDataPath/FirebaseStorage); files are really copied.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -14,7 +14,7 @@ namespace Firebase.Storage
             get { return new StorageReference(""); }
         }
 
-        // 버킷 폴더는 호출할 때마다 persistentDataPath에서 구한다 (호스트가 바꿀 수 있다)
+        // the bucket folder is taken from persistentDataPath on every call (the host may change it)
         internal static string BucketFolder
         {
             get { return Path.Combine(UnityEngine.Application.persistentDataPath, "FirebaseStorage"); }

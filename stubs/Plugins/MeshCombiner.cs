@@ -1,4 +1,4 @@
-// 에셋 대역: MeshCombiner (자식들의 메시를 하나로 합치는 에셋). 그리기는 없다: 합친 조각마다 재질과 월드 자세를 남기고, 합친 자식은 지운다.
+// Stands in for the MeshCombiner asset (combines the children's meshes into one). Nothing is drawn: each combined piece keeps its material and world pose.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,7 +7,7 @@ public class MeshCombiner : MonoBehaviour
     public bool CreateMultiMaterialMesh;
     public bool DestroyCombinedChildren;
 
-    // 합친 메시의 내용: 조각마다 (재질 이름, 위치, 회전)
+    // what the combined mesh holds: each piece's (material name, position, rotation)
     public List<(string material, Vector3 position, Vector3 eulerAngles)> parts = new List<(string, Vector3, Vector3)>();
 
     public void CombineMeshes(bool showCreatedMeshInfo)
@@ -32,7 +32,7 @@ public class MeshCombiner : MonoBehaviour
         }
     }
 
-    // 합친 자식은 지우거나 (DestroyCombinedChildren) 끈다
+    // the combined children are destroyed (DestroyCombinedChildren) or switched off
     void Remove(GameObject child)
     {
         if (DestroyCombinedChildren)

@@ -1,4 +1,4 @@
-// 에셋 대역: SimpleFileBrowser 파일 대화상자. 열린 대화상자에는 호스트(플레이어)가 Pick/Cancel로 답한다.
+// Stands in for the SimpleFileBrowser file dialog asset; the host (the player) answers the open dialog with Pick/Cancel.
 namespace SimpleFileBrowser
 {
     public enum PickMode { Files, Folders, FilesAndFolders }
@@ -45,7 +45,7 @@ namespace SimpleFileBrowser
             return true;
         }
 
-        // 호스트: 경로를 골라 대화상자를 닫는다
+        // host: picks a path and closes the dialog
         public static void Pick(string path)
         {
             OnSuccess callback = success;
@@ -53,7 +53,7 @@ namespace SimpleFileBrowser
             callback?.Invoke(new[] { path });
         }
 
-        // 호스트: 취소하고 닫는다
+        // host: cancels and closes the dialog
         public static void Cancel()
         {
             OnCancel callback = cancel;
@@ -61,7 +61,7 @@ namespace SimpleFileBrowser
             callback?.Invoke();
         }
 
-        // 호스트: 콜백 없이 닫는다
+        // host: closes the dialog without a callback
         public static void Reset()
         {
             IsOpen = false;

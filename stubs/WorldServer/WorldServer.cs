@@ -1,4 +1,4 @@
-// 게임 웹 서버의 대역: DataBaseManager가 부르는 u_*.php, 업로드 스크립트, 이미지/XML 파일을 127.0.0.1에서 제공한다. 아이템은 메모리에 둔다.
+// Stands in for the game's web server: the u_*.php endpoints DataBaseManager calls, the upload script and the stored images/XML, on 127.0.0.1. Items are kept in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +13,7 @@ using Microsoft.Extensions.Logging;
 
 public static class WorldServerHost
 {
-    // 클라이언트가 올리는 아이템 필드 (u_save.php, u_modify.php)
+    // the item fields the client posts (u_save.php, u_modify.php)
     static readonly string[] Fields = { "coordinate_x", "coordinate_z", "item_category", "item_name", "item_owner", "item_url", "user_uid", "email", "pay", "img_url" };
     static readonly string[] Numbers = { "coordinate_x", "coordinate_z", "pay" };
 
@@ -38,7 +38,7 @@ public static class WorldServerHost
         app.Run();
     }
 
-    // 테스트용: 서버를 띄우고, Dispose하면 멈춘다
+    // starts the server in-process; Dispose stops it
     public static IDisposable Start(int port, string dataDir)
     {
         WebApplication app = Build(port, dataDir);
@@ -167,7 +167,7 @@ public static class WorldServerHost
         return Results.File(path, type);
     }
 
-    // 아이템 하나를 JSON 객체로: 좌표와 pay는 숫자, 나머지는 문자열, category_name은 분류 그대로
+    // one item as a JSON object: coordinates and pay as numbers, the rest as strings, category_name the category as posted
     static string Json(Dictionary<string, string> item, string[] names)
     {
         Dictionary<string, object> values = new Dictionary<string, object>();
