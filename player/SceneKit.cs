@@ -43,11 +43,6 @@ public static class SceneKit
         return t;
     }
 
-    public static Image Image(Transform parent, string name)
-    {
-        return Add<Image>(name, parent);
-    }
-
     public static GameObject Panel(Transform parent, string name, bool active = true)
     {
         GameObject go = Make(name, parent, default(Vector3), active);
