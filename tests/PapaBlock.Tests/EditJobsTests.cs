@@ -40,6 +40,8 @@ public class EditJobsTests : PlayerTest
         Do("click CameraRotate.ClickRight");
         Do("click PlusClick");
         Assert.Contains("pos=(-2,10,-2)", Blocks()[0]);
+        Do("click ClickClock");
+        Assert.Contains("pos=(-2,10,-2)", Blocks()[0]);
     }
 
     [Fact]

@@ -40,6 +40,7 @@ public class BlockMove : MonoBehaviour
                 }
             }
             focusBlock.GetComponent<CustomGrid>().isDontGrd = true;
+            focusBlock.GetComponent<CustomGrid>().PositionReturn();
         }
     }
 
@@ -71,6 +72,7 @@ public class BlockMove : MonoBehaviour
                 }
             }
             focusBlock.GetComponent<CustomGrid>().isDontGrd = true;
+            focusBlock.GetComponent<CustomGrid>().PositionReturn();
         }
     }
 }
