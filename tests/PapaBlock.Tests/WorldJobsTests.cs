@@ -192,7 +192,7 @@ public class WorldJobsTests : WorldTest
         Do("click TotalMapUI_Controller_ex.EnterMinimap");
         show = Show();
         Assert.DoesNotContain(show, l => l.StartsWith("sample map"));
-        Assert.Contains(show, l => l.StartsWith("text MiniMapStart1"));
+        Assert.Contains("text MiniMapStart1: (160,-39)", show);
     }
 
     [Fact]

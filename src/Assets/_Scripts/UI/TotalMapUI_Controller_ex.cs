@@ -196,8 +196,10 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
         }
         int x_temp = current_quadrant == 0 || current_quadrant == 3 ? 1 : -1;
         int z_temp = current_quadrant == 0 || current_quadrant == 1 ? 1 : -1;
+        int x_far = (temp_quadrant == 0 || temp_quadrant == 3 ? 1 : -1) != x_temp ? 19 : 0;
+        int z_far = (temp_quadrant == 0 || temp_quadrant == 1 ? 1 : -1) != z_temp ? 19 : 0;
         canvas.GetComponent<UI_Controller>().MoveMiniMap();
-        canvas.GetComponent<UI_Controller>().MiniMap.GetComponent<MiniMapUI_Controller>().MinimapSetting(temp_quadrant, center_x + x_temp * index_x * 20, center_z + z_temp * index_z * 20, MapStatus.Map_20);
+        canvas.GetComponent<UI_Controller>().MiniMap.GetComponent<MiniMapUI_Controller>().MinimapSetting(temp_quadrant, center_x + x_temp * (index_x * 20 + x_far), center_z + z_temp * (index_z * 20 + z_far), MapStatus.Map_20);
     }
     public void OnUp()
     {
