@@ -75,8 +75,8 @@ public class GamePlayer
                 case "pick":
                 case "cancel":
                     if (!FileBrowser.IsOpen) return "no file dialog is open";
-                    if (a[0] == "cancel") FileBrowser.Cancel();
-                    else FileBrowser.Pick(Path.Combine(FileBrowser.InitialPath ?? "", string.Join(" ", a.Skip(1))));
+                    string file = Path.Combine(FileBrowser.InitialPath ?? "", string.Join(" ", a.Skip(1)));
+                    Script(() => { if (a[0] == "cancel") FileBrowser.Cancel(); else FileBrowser.Pick(file); });
                     Frame();
                     break;
                 case "wait": for (int n = (int)Math.Round(F(a[1]) * 60); n > 0; n--) Frame(); break;
@@ -97,6 +97,13 @@ public class GamePlayer
         // answers out or just taken: frames until the scripts have seen them
         for (var w = System.Diagnostics.Stopwatch.StartNew(); (Engine.Pending || taken) && w.Elapsed.TotalSeconds < 10;) Frame();
         return result;
+    }
+
+    // a script's exception is logged, as the engine does, and the game goes on
+    static void Script(Action run)
+    {
+        try { run(); }
+        catch (Exception e) { Debug.LogException(e); }
     }
 
     static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -126,8 +133,7 @@ public class GamePlayer
         if (button != null && !button.interactable) return name + " is not interactable";
         EventSystem.current.SetSelectedGameObject(go);
         EventSystem.current.pointerOverUI = true;
-        if (button != null) button.onClick.Invoke();
-        else go.GetComponent<IPointerClickHandler>().OnPointerClick(new PointerEventData(EventSystem.current));
+        Script(() => { if (button != null) button.onClick.Invoke(); else go.GetComponent<IPointerClickHandler>().OnPointerClick(new PointerEventData(EventSystem.current)); });
         Frame();
         EventSystem.current.pointerOverUI = false;
         return "";

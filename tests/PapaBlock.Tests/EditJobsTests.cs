@@ -172,6 +172,10 @@ public class EditJobsTests : PlayerTest
         Assert.Contains("pos=(2,0,0)", Blocks()[1]);
         Do("click BackStep");
         Assert.Single(Blocks());
+        Do("click BackStep");
+        Do("click BackStep");
+        Assert.Contains("ArgumentOutOfRangeException", File.ReadAllText(Path.Combine(DataDir, "Player.log")));
+        Do("click NextStep");
         Do("click NextAllStep");
         Do("click PauseStep");
         Do("wait 1");
