@@ -157,7 +157,7 @@ public class GamePlayer
         KeyCode[] k = keys.Split('+').Select(s => Enum.Parse<KeyCode>(s, true)).ToArray();
         if (k.Length > 1)
         {
-            Input.SetKey(k[0], true);
+            foreach (KeyCode key in k[..^1]) Input.SetKey(key, true);
             Frame();
         }
         Input.SetKey(k[^1], true);

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 
 public class Save : MonoBehaviour
@@ -175,32 +176,35 @@ public class Save : MonoBehaviour
 
             // position
             XmlElement child_position_x = xmlDoc.CreateElement("Position_X");
-            child_position_x.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.x).ToString();
+            child_position_x.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.x).ToString(CultureInfo.InvariantCulture);
             node.AppendChild(child_position_x);
 
             XmlElement child_position_y = xmlDoc.CreateElement("Position_Y");
-            child_position_y.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.y).ToString();
+            child_position_y.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.y).ToString(CultureInfo.InvariantCulture);
             node.AppendChild(child_position_y);
 
             XmlElement child_position_z = xmlDoc.CreateElement("Position_Z");
-            child_position_z.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.z).ToString();
+            child_position_z.InnerText = Mathf.Round(blocks_parent.GetChild(i).position.z).ToString(CultureInfo.InvariantCulture);
             node.AppendChild(child_position_z);
 
             // rotation
             XmlElement child_rotation_x = xmlDoc.CreateElement("Rotation_X");
-            child_rotation_x.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.x).ToString();
+            child_rotation_x.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.x).ToString(CultureInfo.InvariantCulture);
             node.AppendChild(child_rotation_x);
 
             XmlElement child_rotation_y = xmlDoc.CreateElement("Rotation_Y");
-            child_rotation_y.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.y).ToString();
+            child_rotation_y.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.y).ToString(CultureInfo.InvariantCulture);
             node.AppendChild(child_rotation_y);
 
             XmlElement child_rotation_z = xmlDoc.CreateElement("Rotation_Z");
-            child_rotation_z.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.z).ToString();
+            child_rotation_z.InnerText = Mathf.Round(blocks_parent.GetChild(i).GetComponentInChildren<Drag>().transform.localEulerAngles.z).ToString(CultureInfo.InvariantCulture);
             node.AppendChild(child_rotation_z);
 
         }
 
+
+        for (int i = 0; i < saveListPopup.GetChild(0).GetChild(0).childCount; i++)
+        { Destroy(saveListPopup.GetChild(0).GetChild(0).GetChild(i).gameObject); }
 
         string[] fileEntries = Directory.GetFiles(Application.streamingAssetsPath + "/myblocks", "*.xml");
         foreach (string fileName in fileEntries)
@@ -235,11 +239,10 @@ public class Save : MonoBehaviour
             bottomVerySmall.transform.localPosition = new Vector3(0f, -299f, 0f);
 
 
+            itemnameTXT.text = inputNameTxt.text;
+            userDataUI.SetActive(true);
+            findUI.SetActive(true);
         }
-
-        itemnameTXT.text = inputNameTxt.text;
-        userDataUI.SetActive(true);
-        findUI.SetActive(true);
 
     }
 
@@ -264,6 +267,7 @@ public class Save : MonoBehaviour
 
         isPopup = true;
 
+        CancelInvoke("PopupDelet");
         Invoke("PopupDelet", 2f);
 
         save.interactable = false;

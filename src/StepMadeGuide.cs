@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 public class StepMadeGuide : MonoBehaviour
 {
@@ -64,7 +65,8 @@ public class StepMadeGuide : MonoBehaviour
             stepMade.interactable = true;
         });
 
-        
+        for (int i = 0; i < saveListPopup.GetChild(0).GetChild(0).childCount; i++)
+        { Destroy(saveListPopup.GetChild(0).GetChild(0).GetChild(i).gameObject); }
         GameObject obj1 = Instantiate(Resources.Load("SaveFolderListButton_Load"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
         obj1.transform.GetComponentInChildren<Text>().text = "LOCAL FOLDER";
 
@@ -165,12 +167,12 @@ public class StepMadeGuide : MonoBehaviour
         {
             string blockName = node.SelectSingleNode("Name").InnerText;
             blockName = blockName.Replace("(Clone)", "");
-            float posX = float.Parse(node.SelectSingleNode("Position_X").InnerText);
-            float posY = float.Parse(node.SelectSingleNode("Position_Y").InnerText);
-            float posZ = float.Parse(node.SelectSingleNode("Position_Z").InnerText);
-            float rotX = float.Parse(node.SelectSingleNode("Rotation_X").InnerText);
-            float rotY = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText);
-            float rotZ = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText);
+            float posX = float.Parse(node.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture);
+            float posY = float.Parse(node.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+            float posZ = float.Parse(node.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture);
+            float rotX = float.Parse(node.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+            float rotY = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+            float rotZ = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
 
             createObject = Instantiate(Resources.Load("MadeGuideBlock/" + blockName)) as GameObject;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using TMPro;
@@ -237,12 +238,12 @@ public class Load : MonoBehaviour
                 string cColor = node.SelectSingleNode("Color").InnerText.Replace("(Instance)", "");
                 cColor = cColor.Replace(" ", "");
                 cColor = cColor.Replace("(Clone)", "");
-                float pX = float.Parse(node.SelectSingleNode("Position_X").InnerText) + (wx * 200);
-                float pY = float.Parse(node.SelectSingleNode("Position_Y").InnerText);
-                float pZ = float.Parse(node.SelectSingleNode("Position_Z").InnerText) + (wz * 200);
-                float rX = float.Parse(node.SelectSingleNode("Rotation_X").InnerText);
-                float rY = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText);
-                float rZ = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText);
+                float pX = float.Parse(node.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture) + (wx * 200);
+                float pY = float.Parse(node.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+                float pZ = float.Parse(node.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture) + (wz * 200);
+                float rX = float.Parse(node.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+                float rY = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+                float rZ = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
                 createObject = Instantiate(Resources.Load("Block/" + cName), folderObjectWZ.transform) as GameObject;
                 createObject.transform.localPosition = new Vector3(pX, pY, pZ);
@@ -261,6 +262,10 @@ public class Load : MonoBehaviour
         load.interactable = false;
         stepLoad.interactable = false;
         stepMade.interactable = false;
+        for (int i = 0; i < saveListPopup.GetChild(0).GetChild(0).childCount; i++)
+        {
+            Destroy(saveListPopup.GetChild(0).GetChild(0).GetChild(i).gameObject);
+        }
         GameObject local_folderButton = Instantiate(Resources.Load("SaveFolderListButton_Load"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
         local_folderButton.transform.GetComponentInChildren<Text>().text = "LOCAL FOLDER";
         for (int i = 0; i < save_script.folderNames.Count; i++)
@@ -315,6 +320,10 @@ public class Load : MonoBehaviour
             stepLoad.interactable = true;
             stepMade.interactable = true;
         });
+        for (int i = 0; i < saveListPopup.GetChild(0).GetChild(0).childCount; i++)
+        {
+            Destroy(saveListPopup.GetChild(0).GetChild(0).GetChild(i).gameObject);
+        }
         GameObject local_folderButton = Instantiate(Resources.Load("SaveFolderListButton_Load"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
         local_folderButton.transform.GetComponentInChildren<Text>().text = "LOCAL FOLDER";
         for (int i = 0; i < save_script.folderNames.Count; i++)
@@ -370,12 +379,12 @@ public class Load : MonoBehaviour
                 string cColor = node.SelectSingleNode("Color").InnerText.Replace("(Instance)", "");
                 cColor = cColor.Replace(" ", "");
                 cColor = cColor.Replace("(Clone)", "");
-                float pX = float.Parse(node.SelectSingleNode("Position_X").InnerText);
-                float pY = float.Parse(node.SelectSingleNode("Position_Y").InnerText);
-                float pZ = float.Parse(node.SelectSingleNode("Position_Z").InnerText);
-                float rX = float.Parse(node.SelectSingleNode("Rotation_X").InnerText);
-                float rY = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText);
-                float rZ = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText);
+                float pX = float.Parse(node.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture);
+                float pY = float.Parse(node.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+                float pZ = float.Parse(node.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture);
+                float rX = float.Parse(node.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+                float rY = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+                float rZ = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
                 createObject = Instantiate(Resources.Load("Block/" + cName), blocks_parent) as GameObject;
                 createObject.transform.localPosition = new Vector3(pX, pY, pZ);
@@ -454,12 +463,12 @@ public class Load : MonoBehaviour
                 string cColor = node.SelectSingleNode("Color").InnerText.Replace("(Instance)", "");
                 cColor = cColor.Replace(" ", "");
                 cColor = cColor.Replace("(Clone)", "");
-                float pX = float.Parse(node.SelectSingleNode("Position_X").InnerText);
-                float pY = float.Parse(node.SelectSingleNode("Position_Y").InnerText);
-                float pZ = float.Parse(node.SelectSingleNode("Position_Z").InnerText);
-                float rX = float.Parse(node.SelectSingleNode("Rotation_X").InnerText);
-                float rY = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText);
-                float rZ = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText);
+                float pX = float.Parse(node.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture);
+                float pY = float.Parse(node.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+                float pZ = float.Parse(node.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture);
+                float rX = float.Parse(node.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+                float rY = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+                float rZ = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
                 createObject = Instantiate(Resources.Load("Block/" + cName), blocks_parent) as GameObject;
                 createObject.transform.localPosition = new Vector3(pX, pY, pZ);
@@ -641,7 +650,7 @@ public class Load : MonoBehaviour
     }
     public void BackStep()
     {
-        Transform lastChild = blocks_parent.GetChild(blocks_parent.transform.childCount - 1);
+        Transform lastChild = blocks_parent.childCount > 0 ? blocks_parent.GetChild(blocks_parent.transform.childCount - 1) : null;
         if (lastChild != null)
         {
             step--;
@@ -678,12 +687,12 @@ public class Load : MonoBehaviour
             string cColor = node.SelectSingleNode("Color").InnerText.Replace("(Instance)", "");
             cColor = cColor.Replace(" ", "");
             cColor = cColor.Replace("(Clone)", "");
-            float pX = float.Parse(node.SelectSingleNode("Position_X").InnerText);
-            float pY = float.Parse(node.SelectSingleNode("Position_Y").InnerText);
-            float pZ = float.Parse(node.SelectSingleNode("Position_Z").InnerText);
-            float rX = float.Parse(node.SelectSingleNode("Rotation_X").InnerText);
-            float rY = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText);
-            float rZ = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText);
+            float pX = float.Parse(node.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture);
+            float pY = float.Parse(node.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+            float pZ = float.Parse(node.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture);
+            float rX = float.Parse(node.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+            float rY = float.Parse(node.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+            float rZ = float.Parse(node.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
             createObject = Instantiate(Resources.Load("Block/" + cName), blocks_parent) as GameObject;
             createObject.transform.localPosition = new Vector3(pX, pY, pZ);

@@ -135,6 +135,11 @@ public class Grid : MonoBehaviour
 
         byte[] bytes = screenShot.EncodeToPNG();
         File.WriteAllBytes(destination, bytes);
+
+        _camera.targetTexture = null;
+        RenderTexture.active = null;
+        Destroy(screenTexture);
+        Destroy(screenShot);
     }
 
 

@@ -174,7 +174,7 @@ public class EditJobsTests : PlayerTest
         Assert.Single(Blocks());
         Do("click BackStep");
         Do("click BackStep");
-        Assert.Contains("ArgumentOutOfRangeException", File.ReadAllText(Path.Combine(DataDir, "Player.log")));
+        Assert.DoesNotContain("ArgumentOutOfRangeException", File.ReadAllText(Path.Combine(DataDir, "Player.log")));
         Do("click NextStep");
         Do("click NextAllStep");
         Do("click PauseStep");
@@ -208,6 +208,15 @@ public class EditJobsTests : PlayerTest
         Do("wait 0.2");
         Assert.Empty(Lines("guide "));
         Assert.Contains("text Complete: Complete!", Show());
+
+        // a comma-decimal locale reads the file's dots as decimal points
+        WriteXml(Path.Combine(DataDir, "half.xml"), "Cuboid_222(Clone) 0.Red 20.5 10 0 0 0 0");
+        InCulture("de-DE", () =>
+        {
+            Do("click StepMadeClick");
+            Do("pick half.xml");
+        });
+        Assert.StartsWith("guide Cuboid_222 pos=(20.5,10,0)", Lines("guide ").Single());
     }
 
     [Fact]

@@ -59,6 +59,15 @@ public abstract class PlayerTest : IDisposable
         return Blocks().Last();
     }
 
+    // the game run in a locale of the player's device
+    protected static void InCulture(string name, Action run)
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo(name);
+        try { run(); }
+        finally { CultureInfo.CurrentCulture = culture; }
+    }
+
     protected string MyBlocks => Path.Combine(DataDir, "StreamingAssets", "myblocks");
 
     // a creation file as Save writes it; each block "Name Colour px py pz rx ry rz"

@@ -19,9 +19,9 @@ public abstract class WorldTest : PlayerTest
     void Upload(string name, byte[] bytes) => Post("upload.php", new MultipartFormDataContent { { new ByteArrayContent(bytes), "file", name } });
 
     // an item with its XML and picture, as the game publishes it
-    protected void Publish(int x, int z, string name, string owner = "papa", int pay = 0, string email = "papa@mail.example")
+    protected void Publish(int x, int z, string name, string owner = "papa", int pay = 0, string email = "papa@mail.example", string xml = Car)
     {
-        Upload(name + ".xml", Encoding.UTF8.GetBytes(Car));
+        Upload(name + ".xml", Encoding.UTF8.GetBytes(xml));
         Upload(name + ".png", Png);
         Form("u_save.php", $"coordinate_x={x}&coordinate_z={z}&item_category=cars&item_name={name}&item_owner={owner}&item_url={name}.xml&user_uid={owner}-uid&email={email}&pay={pay}&img_url={name}.png");
     }
@@ -72,6 +72,16 @@ public class WorldJobsTests : WorldTest
         Assert.Contains("world wx=0 wz=0 Firebase", show);
         Assert.Contains("room (-1,1) item=Tower owner=mama shown, 2 blocks", show);
         Assert.Contains("text Itemname: Itemname:MyCar", show);
+
+        // a comma-decimal locale reads the creation's dots as decimal points
+        Publish(0, 1, "Half", xml: Car.Replace("<Position_X>2</Position_X>", "<Position_X>2.5</Position_X>"));
+        InCulture("de-DE", () =>
+        {
+            Restart();
+            Do("wait 1");
+        });
+        // the turned block's middle lies one past its place
+        Assert.Equal(new[] { 0f, 3.5f }, Scene<MeshCombiner>("WX0WZ1").parts.Select(p => p.position.x).Order());
     }
 
     [Fact]

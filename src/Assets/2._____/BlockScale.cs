@@ -78,6 +78,13 @@ public class BlockScale : MonoBehaviour
     }
     public void draw()
     {
+        if (blocks_parent.childCount >= 700)
+        {
+            Save.SA.PopupMessage("블록 개수를 초과하였습니다 ( 700개 )");
+            this.dx = 0;
+            this.dz = 0;
+            return;
+        }
         parname = SubstringRight(focusBlock.name, 7);
 
         GameObject newObject = Instantiate(Resources.Load("Block/" + parname), blocks_parent) as GameObject;

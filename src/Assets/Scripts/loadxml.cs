@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using System.Xml;
+using System.Globalization;
 
 using UnityEngine.UI;
 
@@ -89,7 +90,7 @@ public class loadxml : MonoBehaviour
                     else if (i == 1 && j == 1)
                     {
                         itemnameTXT.text = "Itemname: 비공개 item";
-                        ownernameTXT.text = WorldDataManager.instance.datas[i, j].pay.ToString();
+                        ownernameTXT.text = "Owner:" + WorldDataManager.instance.datas[i, j].item_owner;
                     }
                 }
                 else
@@ -402,13 +403,13 @@ public class loadxml : MonoBehaviour
             colorName = colorName.Replace(" ", "");
             colorName = colorName.Replace("(Clone)", "");
 
-            float px = float.Parse(nodeInside.SelectSingleNode("Position_X").InnerText) + (wx * 200);
-            float py = float.Parse(nodeInside.SelectSingleNode("Position_Y").InnerText);
-            float pz = float.Parse(nodeInside.SelectSingleNode("Position_Z").InnerText) + (wz * 200);
+            float px = float.Parse(nodeInside.SelectSingleNode("Position_X").InnerText, CultureInfo.InvariantCulture) + (wx * 200);
+            float py = float.Parse(nodeInside.SelectSingleNode("Position_Y").InnerText, CultureInfo.InvariantCulture);
+            float pz = float.Parse(nodeInside.SelectSingleNode("Position_Z").InnerText, CultureInfo.InvariantCulture) + (wz * 200);
 
-            float rx = float.Parse(nodeInside.SelectSingleNode("Rotation_X").InnerText);
-            float ry = float.Parse(nodeInside.SelectSingleNode("Rotation_Y").InnerText);
-            float rz = float.Parse(nodeInside.SelectSingleNode("Rotation_Z").InnerText);
+            float rx = float.Parse(nodeInside.SelectSingleNode("Rotation_X").InnerText, CultureInfo.InvariantCulture);
+            float ry = float.Parse(nodeInside.SelectSingleNode("Rotation_Y").InnerText, CultureInfo.InvariantCulture);
+            float rz = float.Parse(nodeInside.SelectSingleNode("Rotation_Z").InnerText, CultureInfo.InvariantCulture);
 
 
             GameObject prefabObject = null;

@@ -96,6 +96,7 @@ public class Drag : MonoBehaviour
         oriName = oriName.Replace("(Clone)", "");
         oriName = oriName + "F";
 
+        Destroy(focusMat);
         focusMat = Instantiate(Resources.Load("Materials/" + oriName)) as Material;
 
         if(GameObject.FindWithTag("FocusBlock"))
