@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
 public class EditJobsTests : PlayerTest
@@ -316,5 +317,15 @@ public class EditJobsTests : PlayerTest
         WriteXml(Path.Combine(DataDir, "FirebaseStorage", "sportcar.xml"), "Cuboid_222 0.Red 0 0 0 0 0 0");
         Do("click getfile");
         Assert.Contains("<Name>Cuboid_222</Name>", File.ReadAllText(Path.Combine(DataDir, "sportcar.xml")));
+
+        // a failed upload or download is reported, not logged as done
+        File.Delete(Path.Combine(DataDir, "chanel.png"));
+        File.Delete(Path.Combine(DataDir, "FirebaseStorage", "sportcar.xml"));
+        string log = Path.Combine(DataDir, "Player.log");
+        File.WriteAllText(log, "");
+        Do("click uploadfile");
+        Do("click getfile");
+        Assert.True(SpinWait.SpinUntil(() => Regex.Matches(File.ReadAllText(log), "FileNotFoundException").Count == 2, 5000), File.ReadAllText(log));
+        Assert.DoesNotContain("success", File.ReadAllText(log));
     }
 }

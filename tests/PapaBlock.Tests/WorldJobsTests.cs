@@ -2,6 +2,7 @@ using System.Net.Http;
 using System.Text;
 using System.Xml;
 using UnityEngine;
+using UnityEngine.UI;
 
 // World tests: items published to the server stand-in before the scene starts
 public abstract class WorldTest : PlayerTest
@@ -151,6 +152,9 @@ public class WorldJobsTests : WorldTest
         Assert.Contains("text ItemPosition: (15, 12)", show);
         Do("click MiniMapUI_Controller.OnZoomIn");
         Assert.Contains("text MiniMapStart1: (10,10)", Show());
+        Assert.NotEqual(Vector2.zero, Scene<RectTransform>("MiniMapContents").anchoredPosition);
+        Do("click MiniMapUI_Controller.OnZoomOut");
+        Assert.Equal(Vector2.zero, Scene<RectTransform>("MiniMapContents").anchoredPosition);
 
         Do("click MiniMapUI_Controller.onBackPressed");
         Assert.Contains(Show(), l => l.StartsWith("total map dots 2"));
@@ -193,16 +197,24 @@ public class WorldJobsTests : WorldTest
         Assert.Contains("sample map dots 18", show);
         Assert.Contains("text TestMapStart1: (99,0)", show);
         Assert.Contains("map panel TestMapPanel1_0 selected", show);
+        Texture first = Scene<RawImage>("TestMapImage").texture;
         Do("click TotalMapUI_Controller_ex.OnRight");
         show = Show();
         Assert.Contains("sample map dots 0", show);
         Assert.Contains("text TestMapStart1: (298,0)", show);
+        Assert.True(first == null);
         Do("click TestMapPanel3_6");
         Assert.Contains("map panel TestMapPanel3_6 selected", Show());
         Do("click TotalMapUI_Controller_ex.EnterMinimap");
         show = Show();
         Assert.DoesNotContain(show, l => l.StartsWith("sample map"));
         Assert.Contains("text MiniMapStart1: (160,-39)", show);
+
+        // with no part chosen after an arrow, the minimap opens the part of the place the arrow went to
+        Do("click TotalMapUI_Controller_ex.TotalmapSetting");
+        Do("click TotalMapUI_Controller_ex.OnRight");
+        Do("click TotalMapUI_Controller_ex.EnterMinimap");
+        Assert.Contains("text MiniMapStart1: (199,0)", Show());
     }
 
     [Fact]

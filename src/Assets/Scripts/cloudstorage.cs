@@ -20,8 +20,10 @@ public class cloudstorage : MonoBehaviour
         reference = storage.RootReference.Child("channel.png");
         string localURL = "file://" + Application.persistentDataPath + "/chanel.png";
         reference.PutFileAsync(localURL).ContinueWith((Task<StorageMetadata> task) =>{
-            if (task.IsCompleted) {
+            if (task.IsCompletedSuccessfully) {
                 Debug.Log("successful");
+            } else {
+                Debug.LogError(task.Exception);
             }
         });
     }
@@ -31,8 +33,10 @@ public class cloudstorage : MonoBehaviour
         reference = storage.RootReference.Child("sportcar.xml");
         string localURL = "file://" + Application.persistentDataPath + "/sportcar.xml";
         reference.GetFileAsync(localURL).ContinueWith(task => {
-          if (task.IsCompleted) {
+          if (task.IsCompletedSuccessfully) {
             Debug.Log("successfully downloaded");
+          } else {
+            Debug.LogError(task.Exception);
           }
         });
     }

@@ -458,6 +458,7 @@ public class MiniMapUI_Controller : MonoBehaviour
                 //정중앙
                 x_count = 0;
                 z_count = 0;
+                anchorPosi = Vector2.zero;
                 mapPosition.pivot = new Vector2(0.5f, 0.5f);
                 minimap_contents.cellSize = new Vector2(30, 30);
                 minimap_contents.spacing = new Vector2(15, 15);
@@ -1079,10 +1080,10 @@ public class MiniMapUI_Controller : MonoBehaviour
     IEnumerator GetTexture(RawImage img)
     {
         string test_url = "https://picsum.photos/640/360";
-        UnityWebRequest www = UnityWebRequestTexture.GetTexture(test_url);
+        using UnityWebRequest www = UnityWebRequestTexture.GetTexture(test_url);
         yield return www.SendWebRequest();
 
-        if (www.isNetworkError)
+        if (www.error != null)
         {
             Debug.Log(www.error);
         }
@@ -1108,10 +1109,10 @@ public class MiniMapUI_Controller : MonoBehaviour
         else
             get_url = DataBaseManager.instance.getImageUrl() + file_name;
 
-        UnityWebRequest www = UnityWebRequestTexture.GetTexture(get_url);
+        using UnityWebRequest www = UnityWebRequestTexture.GetTexture(get_url);
         yield return www.SendWebRequest();
 
-        if (www.isNetworkError)
+        if (www.error != null)
         {
             Debug.Log(www.error);
         }

@@ -13,7 +13,7 @@ public class TestScript : MonoBehaviour
 		Debug.Log(target.x);
 		Debug.Log(target.z);
 
-		int number = int.Parse(input.text);
+		int.TryParse(input.text, out int number);
 		map_UI.GetComponent<UI_Controller>().SetWorldItem(0, 0, 0);
 	}
 

@@ -136,7 +136,7 @@ public class TotalMapUI_Controller : MonoBehaviour  // 전체 맵을 제어
                 break;
         }
 
-        current_coordinate_txt.text = string.Format("({0}, {1})", (int)worldItem.x, worldItem.z);     // 디테일 패널에 현재 위치 출력
+        current_coordinate_txt.text = string.Format("({0}, {1})", (int)worldItem.x, (int)worldItem.z);     // 디테일 패널에 현재 위치 출력
         SortingPanel();   // 현재 사/1/2/3 분면에 맞게 패널 정렬
 
         DataSet(start_x, start_z);   // 데이터 초기화 후 받아오기
@@ -362,6 +362,7 @@ public class TotalMapUI_Controller : MonoBehaviour  // 전체 맵을 제어
 
     private void PixelSetting()    // 디테일 텍스처 초기화 및 설정
     {
+        Destroy(_texture);
         _texture = new Texture2D(401, 401);
         Color[] _pixels = _texture.GetPixels();
 

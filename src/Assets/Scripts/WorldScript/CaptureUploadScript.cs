@@ -31,19 +31,24 @@ public class CaptureUploadScript : MonoBehaviour
         screenShot.Apply();
         captureCamera.targetTexture = null;
         RenderTexture.active = null;
+        byte[] png = screenShot.EncodeToPNG();
+        Destroy(screenTexture);
+        Destroy(screenShot);
 
-        UnityWebRequest www = PostFile(screenShot.EncodeToPNG(), data.coordinate_x + "_" + data.coordinate_z + ".png");
-        yield return www.SendWebRequest();
-        if (www.error != null)
+        using (UnityWebRequest www = PostFile(png, data.coordinate_x + "_" + data.coordinate_z + ".png"))
         {
-            Debug.Log("image upload: " + www.error);
-            yield break;
+            yield return www.SendWebRequest();
+            if (www.error != null)
+            {
+                Debug.Log("image upload: " + www.error);
+                yield break;
+            }
+            data.img_url = www.downloadHandler.text;
         }
-        data.img_url = www.downloadHandler.text;
 
         if (XmlUploadScript.instance.docu != null)
         {
-            www = PostFile(Encoding.UTF8.GetBytes(XmlUploadScript.instance.docu.OuterXml), XmlUploadScript.instance.file_name);
+            using UnityWebRequest www = PostFile(Encoding.UTF8.GetBytes(XmlUploadScript.instance.docu.OuterXml), XmlUploadScript.instance.file_name);
             yield return www.SendWebRequest();
             if (www.error != null)
             {

@@ -38,7 +38,7 @@ public class XmlUploadScript : MonoBehaviour
 
     IEnumerator DownloadXml(XmlFile file)
     {
-        UnityWebRequest www = UnityWebRequest.Get(DataBaseManager.instance.getXmlUrl() + file.item_url);
+        using UnityWebRequest www = UnityWebRequest.Get(DataBaseManager.instance.getXmlUrl() + file.item_url);
         yield return www.SendWebRequest();
         if (www.error != null)
         {
@@ -48,8 +48,17 @@ public class XmlUploadScript : MonoBehaviour
         }
         XmlDocument xml = new XmlDocument();
         xml.XmlResolver = null;
-        xml.LoadXml(www.downloadHandler.text);
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, file.item_url), www.downloadHandler.text);
+        try
+        {
+            xml.LoadXml(www.downloadHandler.text);
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, file.item_url), www.downloadHandler.text);
+        }
+        catch (System.Exception e)
+        {
+            Debug.Log(e.Message);
+            myfiles.Remove(file);
+            yield break;
+        }
         file.xml = xml;
     }
 }

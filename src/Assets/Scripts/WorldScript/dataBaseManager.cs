@@ -71,7 +71,7 @@ public class DataBaseManager : MonoBehaviour
         form.AddField("end_wx", wx + 200);
         form.AddField("end_wz", wz + 200);
 
-        UnityWebRequest itemsData = UnityWebRequest.Post(getMainUrl() + "u_totalmap.php", form);
+        using UnityWebRequest itemsData = UnityWebRequest.Post(getMainUrl() + "u_totalmap.php", form);
 
         yield return itemsData.SendWebRequest();
 
@@ -91,7 +91,7 @@ public class DataBaseManager : MonoBehaviour
         form.AddField("end_wx", wx + 20);
         form.AddField("end_wz", wz + 20);
 
-        UnityWebRequest itemsData = UnityWebRequest.Post(getMainUrl() + "u_connect.php", form);
+        using UnityWebRequest itemsData = UnityWebRequest.Post(getMainUrl() + "u_connect.php", form);
 
         yield return itemsData.SendWebRequest();
 
@@ -145,7 +145,7 @@ public class DataBaseManager : MonoBehaviour
         form.AddField("img_url", _data.img_url);
 
 
-        UnityWebRequest itemsData = UnityWebRequest.Post(getMainUrl() + "u_save.php", form);
+        using UnityWebRequest itemsData = UnityWebRequest.Post(getMainUrl() + "u_save.php", form);
 
         yield return itemsData.SendWebRequest();
 
@@ -224,7 +224,7 @@ public class DataBaseManager : MonoBehaviour
         form.AddField("pay", _data.pay);
         form.AddField("img_url", _data.img_url);
 
-        UnityWebRequest itemsData = UnityWebRequest.Post(getMainUrl() + "u_modify.php", form);
+        using UnityWebRequest itemsData = UnityWebRequest.Post(getMainUrl() + "u_modify.php", form);
 
 
         yield return itemsData.SendWebRequest();
@@ -294,7 +294,7 @@ public class DataBaseManager : MonoBehaviour
         form.AddField("user_uid", _data.user_uid);
 
 
-        UnityWebRequest itemsData = UnityWebRequest.Post(main_url + "u_checkDB.php", form);
+        using UnityWebRequest itemsData = UnityWebRequest.Post(main_url + "u_checkDB.php", form);
 
 
         yield return itemsData.SendWebRequest();

@@ -148,6 +148,7 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
         int index_x = current_index % 5;
         int index_z = current_index / 5;
         int temp_quadrant = 0;
+        if (current_quadrant == -1) current_quadrant = position_quadrant;
 
         if (center_x == 0 && center_z == 0)
         {
@@ -359,6 +360,7 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
     }
     void PixelSetting()
     {
+        Destroy(_texture);
         _texture = new Texture2D(399, 399);
         Color[] cs = _texture.GetPixels();
         int k = 0;

@@ -96,7 +96,7 @@ public class UI_Controller : MonoBehaviour
 
         for (int i = 0; i < 100; i++)
         {
-            for (int j = 0; j < rnd.Next(0, 100); j++)
+            for (int j = 0, count = rnd.Next(0, 100); j < count; j++)
             {
                 int temp = rnd.Next(1, 30);
                 new_data.Add(new MapData($"{i}_item", category_list[rnd.Next(0, 5)], "soltario", i, 0, j * temp));
@@ -104,7 +104,7 @@ public class UI_Controller : MonoBehaviour
         }
         for (int i = 1; i < 100; i++)
         {
-            for (int j = 1; j < rnd.Next(0, 100); j++)
+            for (int j = 1, count = rnd.Next(0, 100); j < count; j++)
             {
                 int temp = rnd.Next(1, 30);
                 new_data.Add(new MapData($"{i}_item", category_list[rnd.Next(0, 5)], "soltario", -1 * i, 0, j * temp));
@@ -112,7 +112,7 @@ public class UI_Controller : MonoBehaviour
         }
         for (int i = 1; i < 100; i++)
         {
-            for (int j = 1; j < rnd.Next(0, 100); j++)
+            for (int j = 1, count = rnd.Next(0, 100); j < count; j++)
             {
                 int temp = rnd.Next(1, 30);
                 new_data.Add(new MapData($"{i}_item", category_list[rnd.Next(0, 5)], "soltario", i, 0, -1 * j * temp));
@@ -120,7 +120,7 @@ public class UI_Controller : MonoBehaviour
         }
         for (int i = 1; i < 100; i++)
         {
-            for (int j = 1; j < rnd.Next(0, 100); j++)
+            for (int j = 1, count = rnd.Next(0, 100); j < count; j++)
             {
                 int temp = rnd.Next(1, 30);
                 new_data.Add(new MapData($"{i}_item", category_list[rnd.Next(0, 5)], "soltario", -1 * i, 0, -1 * j * temp));
