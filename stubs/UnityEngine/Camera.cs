@@ -128,10 +128,12 @@ namespace UnityEngine
         public static void LogException(Exception exception) => Write("Exception: ", exception);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
 
+        static readonly object writing = new object();
+
         // as in Unity, a log may come from another thread (a task's continuation)
         static void Write(string kind, object message)
         {
-            lock (typeof(Debug))
+            lock (writing)
             {
                 Directory.CreateDirectory(Application.persistentDataPath);
                 File.AppendAllText(Path.Combine(Application.persistentDataPath, "Player.log"), kind + message + Environment.NewLine);
