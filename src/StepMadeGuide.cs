@@ -67,8 +67,8 @@ public class StepMadeGuide : MonoBehaviour
 
         for (int i = 0; i < saveListPopup.GetChild(0).GetChild(0).childCount; i++)
         { Destroy(saveListPopup.GetChild(0).GetChild(0).GetChild(i).gameObject); }
-        GameObject obj1 = Instantiate(Resources.Load("SaveFolderListButton_Load"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
-        obj1.transform.GetComponentInChildren<Text>().text = "LOCAL FOLDER";
+        GameObject localFolderButton = Instantiate(Resources.Load("SaveFolderListButton_Load"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
+        localFolderButton.transform.GetComponentInChildren<Text>().text = "LOCAL FOLDER";
 
         for (int i = 0; i < save_script.folderNames.Count; i++)
         {
