@@ -101,9 +101,9 @@ public class deform : MonoBehaviour
         {
             Debug.Log(o);
             GameObject item = Instantiate(Resources.Load("ImageListBtn"), saveListPopup.GetChild(0).GetChild(0)) as GameObject;
-            Texture2D valueFromObject = o as Texture2D;
-            Debug.Log(valueFromObject);
-            item.transform.GetComponentInChildren<Text>().text = valueFromObject.name + ".png";
+            Texture2D texture = o as Texture2D;
+            Debug.Log(texture);
+            item.transform.GetComponentInChildren<Text>().text = texture.name + ".png";
         }
     }
     public void XClick()
