@@ -478,10 +478,10 @@ public class MiniMapUI_Controller : MonoBehaviour
                         //마지막위치
                         int xx = (int)worldItem.x;
                         int zz = (int)worldItem.z;
-                        int a = Mathf.Abs(xx) + Mathf.Abs(zz) * 20 - Mathf.Abs(start_position_x) - Mathf.Abs(start_position_z) * 20;
-                        a = Mathf.Abs(a);
-                        x_current_count = a % 20 / 10;
-                        z_current_count = a / 20 / 10;
+                        int index = Mathf.Abs(xx) + Mathf.Abs(zz) * 20 - Mathf.Abs(start_position_x) - Mathf.Abs(start_position_z) * 20;
+                        index = Mathf.Abs(index);
+                        x_current_count = index % 20 / 10;
+                        z_current_count = index / 20 / 10;
                     }
                     else
                     {
@@ -518,10 +518,10 @@ public class MiniMapUI_Controller : MonoBehaviour
                     {
                         int xx = (int)worldItem.x;
                         int zz = (int)worldItem.z;
-                        int a = Mathf.Abs(xx) + Mathf.Abs(zz) * 20 - Mathf.Abs(start_position_x) - Mathf.Abs(start_position_z) * 20;
-                        a = Mathf.Abs(a);
-                        x_current_count = a % 20 / 5;
-                        z_current_count = a / 20 / 5;
+                        int index = Mathf.Abs(xx) + Mathf.Abs(zz) * 20 - Mathf.Abs(start_position_x) - Mathf.Abs(start_position_z) * 20;
+                        index = Mathf.Abs(index);
+                        x_current_count = index % 20 / 5;
+                        z_current_count = index / 20 / 5;
                     }
                     else
                     {
