@@ -419,9 +419,9 @@ public class loadxml : MonoBehaviour
                 blockCache.Add(blockName, prefabObject);
             }
 
-            GameObject go1 = Instantiate(prefabObject, meshFolderObject.transform) as GameObject;
-            go1.transform.localPosition = new Vector3(px, py, pz);
-            go1.transform.GetChild(0).eulerAngles = new Vector3(rx, ry, rz);
+            GameObject blockObject = Instantiate(prefabObject, meshFolderObject.transform);
+            blockObject.transform.localPosition = new Vector3(px, py, pz);
+            blockObject.transform.GetChild(0).eulerAngles = new Vector3(rx, ry, rz);
 
             Material customMaterial = null;
             if (!colorCache.TryGetValue(colorName, out customMaterial))
@@ -430,7 +430,7 @@ public class loadxml : MonoBehaviour
                 colorCache.Add(colorName, customMaterial);
             }
 
-            go1.GetComponentInChildren<MeshRenderer>().material = customMaterial;
+            blockObject.GetComponentInChildren<MeshRenderer>().material = customMaterial;
 
 
         }
