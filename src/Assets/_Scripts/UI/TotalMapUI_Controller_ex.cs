@@ -147,12 +147,12 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
     {
         int index_x = current_index % 5;
         int index_z = current_index / 5;
-        int temp_quadrant = 0;
+        int world_quadrant = 0;
         if (current_quadrant == -1) current_quadrant = position_quadrant;
 
         if (center_x == 0 && center_z == 0)
         {
-            temp_quadrant = current_quadrant;
+            world_quadrant = current_quadrant;
         }
         else if (center_x == 0 || center_z == 0)
         {
@@ -160,47 +160,47 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
             {
                 if (center_z > 0)
                 {
-                    temp_quadrant = (current_quadrant == 0 || current_quadrant == 3) ? 0 : 1;
+                    world_quadrant = (current_quadrant == 0 || current_quadrant == 3) ? 0 : 1;
                 }
                 else
                 {
-                    temp_quadrant = (current_quadrant == 0 || current_quadrant == 3) ? 3 : 2;
+                    world_quadrant = (current_quadrant == 0 || current_quadrant == 3) ? 3 : 2;
                 }
             }
             else
             {
                 if (center_x > 0)
                 {
-                    temp_quadrant = (current_quadrant == 0 || current_quadrant == 1) ? 0 : 3;
+                    world_quadrant = (current_quadrant == 0 || current_quadrant == 1) ? 0 : 3;
                 }
                 else 
                 {
-                    temp_quadrant = (current_quadrant == 0 || current_quadrant == 1) ? 1 : 2;
+                    world_quadrant = (current_quadrant == 0 || current_quadrant == 1) ? 1 : 2;
                 }
             }
         }
         else if (center_x > 0 && center_z > 0)
         {
-            temp_quadrant = 0;
+            world_quadrant = 0;
         }
         else if (center_x < 0 && center_z > 0)
         {
-            temp_quadrant = 1;
+            world_quadrant = 1;
         }
         else if (center_x < 0 && center_z < 0)
         {
-            temp_quadrant = 2;
+            world_quadrant = 2;
         }
         else
         {
-            temp_quadrant = 3;
+            world_quadrant = 3;
         }
-        int x_temp = current_quadrant == 0 || current_quadrant == 3 ? 1 : -1;
-        int z_temp = current_quadrant == 0 || current_quadrant == 1 ? 1 : -1;
-        int x_far = (temp_quadrant == 0 || temp_quadrant == 3 ? 1 : -1) != x_temp ? 19 : 0;
-        int z_far = (temp_quadrant == 0 || temp_quadrant == 1 ? 1 : -1) != z_temp ? 19 : 0;
+        int x_sign = current_quadrant == 0 || current_quadrant == 3 ? 1 : -1;
+        int z_sign = current_quadrant == 0 || current_quadrant == 1 ? 1 : -1;
+        int x_far = (world_quadrant == 0 || world_quadrant == 3 ? 1 : -1) != x_sign ? 19 : 0;
+        int z_far = (world_quadrant == 0 || world_quadrant == 1 ? 1 : -1) != z_sign ? 19 : 0;
         canvas.GetComponent<UI_Controller>().MoveMiniMap();
-        canvas.GetComponent<UI_Controller>().MiniMap.GetComponent<MiniMapUI_Controller>().MinimapSetting(temp_quadrant, center_x + x_temp * (index_x * 20 + x_far), center_z + z_temp * (index_z * 20 + z_far), MapStatus.Map_20);
+        canvas.GetComponent<UI_Controller>().MiniMap.GetComponent<MiniMapUI_Controller>().MinimapSetting(world_quadrant, center_x + x_sign * (index_x * 20 + x_far), center_z + z_sign * (index_z * 20 + z_far), MapStatus.Map_20);
     }
     public void OnUp()
     {
@@ -364,12 +364,12 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
         _texture = new Texture2D(399, 399);
         Color[] cs = _texture.GetPixels();
         int k = 0;
-        int check = 0;
+        int index = 0;
         for (int i = 0; i < 399; i++)
         {
             for (int j = 0; j < 399; j++)
             {
-                check = ((399 - 1) - j) * 399 + i;
+                index = ((399 - 1) - j) * 399 + i;
                 if (i % 2 == 1 && j % 2 == 1)
                 {
                     int pixel_x = i / 2 - 99;
@@ -379,18 +379,18 @@ public class TotalMapUI_Controller_ex : MonoBehaviour
                     k++;
                     if(data_list.Find(tmp => (tmp.coordinate_x == pixel_x && tmp.coordinate_z == pixel_z)) != null)
                     {
-                        cs[check] = Color.black;
+                        cs[index] = Color.black;
                         k++;
                     }
                     else
                     {
-                        cs[check] = Color.white;
+                        cs[index] = Color.white;
                     }
 
                 }
                 else
                 {
-                   cs[check] = Color.white;
+                   cs[index] = Color.white;
                 }
             }
         }
